@@ -1,0 +1,56 @@
+using System;
+using System.Net.Http;
+using Common.Tools;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+namespace Analytics.AnalyticsProperties
+{
+    public class AnalyticsPropertiesProvider
+    {
+        private readonly HttpClient _client;
+        private readonly IEnvironmentProvider _environmentProvider;
+
+        private string _appSettingsUrl
+        {
+            get
+            {
+                // Every environment except Production reads the staging settings URL.
+                if(_environmentProvider.GetEnvironment() != ApplicationEnvironment.Production)
+                    return "http://staging-appsettings.vendor.example/fvc/analytics.php";
+
+                return "http://appsettings.vendor.example/fvc/analytics.php";
+            }
+        }
+
+        public AnalyticsPropertiesProvider(HttpClient client, IEnvironmentProvider environmentProvider)
+        {
+            _client = client;
+            _environmentProvider = environmentProvider;
+        }
+
+        /// <summary>
+        /// Falls back to the given defaults when the fetch fails. Only exceptions whose inner
+        /// exception is HttpRequestException are caught; bad JSON or a missing "UserBehaviour" key
+        /// still throws.
+        /// </summary>
+        public AnalyticsProperties GetAnalyticsProperties(AnalyticsProperties defaulValueProperties)
+        {
+            var settingsString = "";
+            var result = defaulValueProperties;
+            try
+            {
+                // Blocks on .Result, so an HTTP failure arrives wrapped in an AggregateException;
+                // that is why the filter checks InnerException.
+                settingsString = _client.GetStringAsync(new Uri(_appSettingsUrl)).Result;
+                var descrialize = JObject.Parse(settingsString);
+                // A JSON null under "UserBehaviour" deserializes to null, and the defaults are
+                // used.
+                result = JsonConvert.DeserializeObject<AnalyticsProperties>(
+                    descrialize["UserBehaviour"].ToString()) ?? defaulValueProperties;
+            }
+            catch (Exception e) when (e.InnerException is HttpRequestException)
+            { }
+            return result;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Analytics.Events.FVC
+{
+    /// <summary>
+    /// Marker event that carries no data.
+    /// </summary>
+    public class FeedbackBannerClosedEvent: IEvent
+    {
+        
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace Analytics.Events.FVC
+{
+    public class GoldPackShowPurchaseFromCustomWatermarkEvent : IEvent, IOnceTimeHandledEvent
+    {
+        /// <summary>
+        /// With this constructor LastSessionId stays Guid.Empty, since no session id is given.
+        /// </summary>
+        public GoldPackShowPurchaseFromCustomWatermarkEvent()
+        {
+        }
+
+        public GoldPackShowPurchaseFromCustomWatermarkEvent(Guid wiazarSessionId)
+        {
+            LastSessionId = wiazarSessionId;
+        }
+        public Guid LastSessionId { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Analytics.Events.ProductUpdater
+{
+    /// <summary>
+    /// Marker event that carries no data.
+    /// </summary>
+    public class CloseByCrossPushOfferEvent : IEvent
+    {
+        
+    }
+}

@@ -1,0 +1,10 @@
+namespace Analytics.UserBehaviour
+{
+    public interface IElapsedTimer
+    {
+        /// <summary>
+        /// Elapsed time in milliseconds.
+        /// </summary>
+        long GetElapsedMillis();
+    }
+}
