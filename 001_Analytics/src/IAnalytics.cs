@@ -1,5 +1,12 @@
 namespace Analytics
 {
+    /// <summary>
+    /// Marker for everything that can be handed to the analytics.
+    /// </summary>
+    public interface IEvent
+    {
+    }
+
     public interface IAnalytics
     {
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using Common.Statistics;
 using Common.Tools;
 using Common.Tools.License;
-using Common.Updater;
 
 namespace RalsaBex
 {

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.ComponentModel;
 using Common;
-using Common.Advertising;
 using Common.Models;
 using Common.Tools;
 using Common.Tools.License;

@@ -1,0 +1,7 @@
+namespace Common.Statistics
+{
+    public interface IStatisticsCollector
+    {
+        void SendMessage();
+    }
+}

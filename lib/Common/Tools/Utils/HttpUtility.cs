@@ -1,0 +1,12 @@
+using System.Net;
+
+namespace Common.Tools.Utils
+{
+    public static class HttpUtility
+    {
+        public static string UrlEncode(string value)
+        {
+            return WebUtility.UrlEncode(value);
+        }
+    }
+}
