@@ -44,37 +44,51 @@ namespace Common
 
         public IRegeditSession OpenSession()
         {
-            return new Session(_root.CreateSubKey(_path));
+            _root.CreateSubKey(_path).Dispose();
+            return new Session(_root, _path, true);
         }
 
         public IRegeditSession OpenReadonlySession()
         {
-            return new Session(_root.OpenSubKey(_path, false));
+            return new Session(_root, _path, false);
         }
 
+        /// <summary>
+        /// Mono's registry forgets the values of every open handle on a key once one handle on it
+        /// is closed, so each call opens and closes a handle of its own.
+        /// </summary>
         private class Session : IRegeditSession
         {
-            private readonly RegistryKey _key;
+            private readonly RegistryKey _root;
+            private readonly string _path;
+            private readonly bool _writable;
 
-            public Session(RegistryKey key)
+            public Session(RegistryKey root, string path, bool writable)
             {
-                _key = key;
+                _root = root;
+                _path = path;
+                _writable = writable;
             }
 
             public T GetValue<T>(string name, T defaultValue)
             {
-                var value = _key?.GetValue(name);
-                return value == null ? defaultValue : (T)Convert.ChangeType(value, typeof(T));
+                using (var key = _root.OpenSubKey(_path, false))
+                {
+                    var value = key?.GetValue(name);
+                    return value == null ? defaultValue : (T)Convert.ChangeType(value, typeof(T));
+                }
             }
 
             public void SetValue<T>(string name, T value)
             {
-                _key.SetValue(name, value);
+                using (var key = _root.OpenSubKey(_path, _writable))
+                {
+                    key.SetValue(name, value);
+                }
             }
 
             public void Dispose()
             {
-                _key?.Dispose();
             }
         }
     }
