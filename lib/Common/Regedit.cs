@@ -38,7 +38,7 @@ namespace Common
 
         public Regedit(Hive hive, string path)
         {
-            _root = Registry.CurrentUser;
+            _root = Registry.CurrentUser; // HKCU, the only hive there is
             _path = path;
         }
 
