@@ -282,6 +282,17 @@ namespace Backend.Tests
             Assert.Same(collector, provider.GetInstance());
         }
 
+        [Fact]
+        public void StatisticsSendersCreateANewSenderOnEachRead()
+        {
+            var senders = StatisticsSenders.Instance;
+
+            Assert.NotNull(senders.PremiumPack);
+            var quality = senders.Quality;
+            Assert.NotNull(quality);
+            Assert.NotSame(quality, senders.Quality);
+        }
+
         private class EnumVariants<T> : IExperimentVariants<T>, IVariantsStringConverter<T>
         {
             public IEnumerable<T> Variants => Enum.GetValues(typeof(T)).Cast<T>();
