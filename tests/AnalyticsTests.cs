@@ -206,9 +206,12 @@ namespace Backend.Tests
             var failing = new AnalyticsPropertiesProvider(new HttpClient(new FailingHandler()), production);
             var empty = new AnalyticsPropertiesProvider(
                 new HttpClient(new RecordingHttpMessageHandler("{\"UserBehaviour\":null}")), production);
+            var timedOut = new AnalyticsPropertiesProvider(
+                new HttpClient(new HangingHandler()) { Timeout = TimeSpan.FromMilliseconds(100) }, production);
 
             Assert.Same(defaults, failing.GetAnalyticsProperties(defaults));
             Assert.Same(defaults, empty.GetAnalyticsProperties(defaults));
+            Assert.Same(defaults, timedOut.GetAnalyticsProperties(defaults));
         }
 
         private class FailingHandler : HttpMessageHandler
@@ -216,6 +219,15 @@ namespace Backend.Tests
             protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token)
             {
                 return Task.FromResult(new HttpResponseMessage(HttpStatusCode.InternalServerError));
+            }
+        }
+
+        private class HangingHandler : HttpMessageHandler
+        {
+            protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token)
+            {
+                await Task.Delay(Timeout.Infinite, token);
+                return null;
             }
         }
 

@@ -29,9 +29,9 @@ namespace Analytics.AnalyticsProperties
         }
 
         /// <summary>
-        /// Falls back to the given defaults when the fetch fails. Only exceptions whose inner
-        /// exception is HttpRequestException are caught; bad JSON or a missing "UserBehaviour" key
-        /// still throws.
+        /// Falls back to the given defaults when the fetch fails, times out or is cancelled. Only
+        /// exceptions whose inner exception is HttpRequestException or OperationCanceledException
+        /// are caught; bad JSON or a missing "UserBehaviour" key still throws.
         /// </summary>
         public AnalyticsProperties GetAnalyticsProperties(AnalyticsProperties defaulValueProperties)
         {
@@ -39,8 +39,8 @@ namespace Analytics.AnalyticsProperties
             var result = defaulValueProperties;
             try
             {
-                // Blocks on .Result, so an HTTP failure arrives wrapped in an AggregateException;
-                // that is why the filter checks InnerException.
+                // Blocks on .Result, so an HTTP failure or a time-out arrives wrapped in an
+                // AggregateException; that is why the filter checks InnerException.
                 settingsString = _client.GetStringAsync(new Uri(_appSettingsUrl)).Result;
                 var descrialize = JObject.Parse(settingsString);
                 // A JSON null under "UserBehaviour" deserializes to null, and the defaults are
@@ -48,7 +48,7 @@ namespace Analytics.AnalyticsProperties
                 result = JsonConvert.DeserializeObject<AnalyticsProperties>(
                     descrialize["UserBehaviour"].ToString()) ?? defaulValueProperties;
             }
-            catch (Exception e) when (e.InnerException is HttpRequestException)
+            catch (Exception e) when (e.InnerException is HttpRequestException || e.InnerException is OperationCanceledException)
             { }
             return result;
         }

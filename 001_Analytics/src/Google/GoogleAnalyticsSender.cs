@@ -450,12 +450,15 @@ namespace Analytics.Google
             // no finished task is left waiting for shutdown.
             Task<HttpResponseMessage> runningRequestTask = _httpClient.PostAsync(GoogleAnalyticsApiUrl, content);
             AddRunningRequest(runningRequestTask);
-            // The continuation runs only for bookkeeping. Any exception from a failed request
-            // stays on the task and is not passed on to callers of Send.
+            // The continuation disposes a received response and does the bookkeeping. Any
+            // exception from a failed request stays on the task and is not passed on to callers
+            // of Send.
             runningRequestTask.ContinueWith(
                 task =>
                 {
                     var isFaulted = task.IsFaulted;
+                    if (task.Status == TaskStatus.RanToCompletion)
+                        task.Result.Dispose();
                     // Each request removes itself once it completes, whether it succeeded, failed
                     // or was cancelled, so the list only holds requests still in flight.
                     RemoveRunningRequest(runningRequestTask);
