@@ -247,6 +247,41 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void SubscriptionAndDownloadFasterWindowsRaiseTheEventsOfTheirOwnButtons()
+        {
+            var machine = new PremiumPackSaleStateMachine();
+            var raised = new List<string>();
+            machine.PaypalOneMonthClickedOnSubscriptionWindow += (s, e) => raised.Add("paypal month");
+            machine.CardSixMonthsClickedOnSubscriptionWindow += (s, e) => raised.Add("card six months");
+            machine.CardOneMonthClickedOnSubscriptionWindow += (s, e) => raised.Add("card month");
+            machine.PaypalSixMonthsClickedOnSubscriptionWindow += (s, e) => raised.Add("paypal six months");
+            machine.PayPalOneYearClickedOnTwoPricesWindowFromDownloadFasterBanner += (s, e) => raised.Add("paypal year");
+            machine.CardUnlimitedClickedOnTwoPricesWindowFromDownloadFasterBanner += (s, e) => raised.Add("card unlimited");
+
+            foreach (var trigger in new[]
+            {
+                PremiumPackSaleStateMachine.Trigger.SubscriptionPremiumPackPurchaseFormShown,
+                PremiumPackSaleStateMachine.Trigger.UserClickedPayPalOneMonthButtonOnSubscriptionWindow,
+                PremiumPackSaleStateMachine.Trigger.UserClickedCardSixMonthsButtonOnSubscriptionWindow,
+                PremiumPackSaleStateMachine.Trigger.UserClickedCloseOnSubscriptionWindow,
+                PremiumPackSaleStateMachine.Trigger.SubscriptionRemoveBrandingPackPurchaseFormShown,
+                PremiumPackSaleStateMachine.Trigger.UserClickedCardOneMonthButtonOnSubscriptionWindow,
+                PremiumPackSaleStateMachine.Trigger.UserClickedPayPalSixMonthsButtonOnSubscriptionWindow,
+                PremiumPackSaleStateMachine.Trigger.UserClickedCloseOnSubscriptionWindow,
+                PremiumPackSaleStateMachine.Trigger.UserClickedDownloadFasterBanner,
+                PremiumPackSaleStateMachine.Trigger.PremiumPackPurchaseFormShownFromDownloadFasterBanner,
+                PremiumPackSaleStateMachine.Trigger.UserClickedPayPalOneYearButtonOnTwoPricesWindow,
+                PremiumPackSaleStateMachine.Trigger.UserClickedCardUnlimitedButtonOnTwoPricesWindow
+            })
+                machine.Fire(trigger);
+
+            Assert.Equal(new[]
+            {
+                "paypal month", "card six months", "card month", "paypal six months", "paypal year", "card unlimited"
+            }, raised);
+        }
+
+        [Fact]
         public void SuperSaleFunnelIgnoresARepeatedBannerAndRaisesEachStep()
         {
             var machine = new SuperSalePackStateMachine();

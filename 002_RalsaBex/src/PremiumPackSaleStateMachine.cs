@@ -232,14 +232,14 @@ namespace RalsaBex {
 
       // Re-clicking download while the duration popup is up re-enters this state. Like any exit,
       // the re-entry runs OnExit and raises the duration-constraint event. Closing the popup
-      // returns to Initial and also passes through OnExit.
+      // returns to Initial and raises nothing, since no purchase form was shown.
       _stateMachine.Configure(State.VideoDurationConstraintPopupShown)
         .PermitReentry(Trigger.UserClickedDownloadButtonOnSelectQualityForm)
         .Permit(Trigger.PremiumPackPurchaseFormShown, State.TwoPricesPremiumPackShown)
         .Permit(Trigger.TrialPremiumPackPurchaseFormShown, State.TrialPremiumPackShown)
         .Permit(Trigger.SubscriptionPremiumPackPurchaseFormShown, State.SubscriptionPremiumPackShown)
         .Permit(Trigger.UserClickedCloseOnVideoDurationConstraintPopupWindow, State.Initial)
-        .OnExit(OnPurchaseFormShownAfterClickOnVideoDurationConstraintView);
+        .OnExit(t => { if (t.Trigger != Trigger.UserClickedCloseOnVideoDurationConstraintPopupWindow) OnPurchaseFormShownAfterClickOnVideoDurationConstraintView(); });
 
      // The conversion origin uses its own conversion-pack form trigger for the two-prices window.
      // Trial and subscription windows reuse the general premium triggers.
@@ -305,35 +305,35 @@ namespace RalsaBex {
       // re-enters the state and runs just the handler bound to that trigger.
       _stateMachine.Configure(State.SubscriptionPremiumPackShown)
         .PermitReentry(Trigger.UserClickedPayPalOneMonthButtonOnSubscriptionWindow)
-        .OnEntryFrom(Trigger.UserClickedPayPalOneMonthButtonOnSubscriptionWindow, OnPayPalOneYearClickedOnTwoPricesWindowFromDownloadFasterBanner)
+        .OnEntryFrom(Trigger.UserClickedPayPalOneMonthButtonOnSubscriptionWindow, OnPaypalOneMonthClickedOnSubscriptionWindow)
         .PermitReentry(Trigger.UserClickedCardOneMonthButtonOnSubscriptionWindow)
-        .OnEntryFrom(Trigger.UserClickedCardOneMonthButtonOnSubscriptionWindow, OnCardOneYearClickedOnTwoPricesWindowFromDownloadFasterBanner)
+        .OnEntryFrom(Trigger.UserClickedCardOneMonthButtonOnSubscriptionWindow, OnCardOneMonthClickedOnSubscriptionWindow)
         .PermitReentry(Trigger.UserClickedPayPalSixMonthsButtonOnSubscriptionWindow)
-        .OnEntryFrom(Trigger.UserClickedPayPalSixMonthsButtonOnSubscriptionWindow, OnPayPalUnlimitedClickedOnTwoPricesWindowFromDownloadFasterBanner)
+        .OnEntryFrom(Trigger.UserClickedPayPalSixMonthsButtonOnSubscriptionWindow, OnPaypalSixMonthsClickedOnSubscriptionWindow)
         .PermitReentry(Trigger.UserClickedCardSixMonthsButtonOnSubscriptionWindow)
-        .OnEntryFrom(Trigger.UserClickedCardSixMonthsButtonOnSubscriptionWindow, OnCardUnlimitedClickedOnTwoPricesWindowFromDownloadFasterBanner)
+        .OnEntryFrom(Trigger.UserClickedCardSixMonthsButtonOnSubscriptionWindow, OnCardSixMonthsClickedOnSubscriptionWindow)
         .Permit(Trigger.UserClickedCloseOnSubscriptionWindow, State.Initial);
 
       _stateMachine.Configure(State.SubscriptionRemoveBrandingPackShown)
         .PermitReentry(Trigger.UserClickedPayPalOneMonthButtonOnSubscriptionWindow)
-        .OnEntryFrom(Trigger.UserClickedPayPalOneMonthButtonOnSubscriptionWindow, OnPayPalOneYearClickedOnTwoPricesWindowFromDownloadFasterBanner)
+        .OnEntryFrom(Trigger.UserClickedPayPalOneMonthButtonOnSubscriptionWindow, OnPaypalOneMonthClickedOnSubscriptionWindow)
         .PermitReentry(Trigger.UserClickedCardOneMonthButtonOnSubscriptionWindow)
-        .OnEntryFrom(Trigger.UserClickedCardOneMonthButtonOnSubscriptionWindow, OnCardOneYearClickedOnTwoPricesWindowFromDownloadFasterBanner)
+        .OnEntryFrom(Trigger.UserClickedCardOneMonthButtonOnSubscriptionWindow, OnCardOneMonthClickedOnSubscriptionWindow)
         .PermitReentry(Trigger.UserClickedPayPalSixMonthsButtonOnSubscriptionWindow)
-        .OnEntryFrom(Trigger.UserClickedPayPalSixMonthsButtonOnSubscriptionWindow, OnPayPalUnlimitedClickedOnTwoPricesWindowFromDownloadFasterBanner)
+        .OnEntryFrom(Trigger.UserClickedPayPalSixMonthsButtonOnSubscriptionWindow, OnPaypalSixMonthsClickedOnSubscriptionWindow)
         .PermitReentry(Trigger.UserClickedCardSixMonthsButtonOnSubscriptionWindow)
-        .OnEntryFrom(Trigger.UserClickedCardSixMonthsButtonOnSubscriptionWindow, OnCardUnlimitedClickedOnTwoPricesWindowFromDownloadFasterBanner)
+        .OnEntryFrom(Trigger.UserClickedCardSixMonthsButtonOnSubscriptionWindow, OnCardSixMonthsClickedOnSubscriptionWindow)
         .Permit(Trigger.UserClickedCloseOnSubscriptionWindow, State.Initial);
 
       _stateMachine.Configure(State.TwoPricesPremiumPackShownFromDownloadFasterBanner)
         .PermitReentry(Trigger.UserClickedPayPalOneYearButtonOnTwoPricesWindow)
-        .OnEntryFrom(Trigger.UserClickedPayPalOneYearButtonOnTwoPricesWindow, OnPaypalOneMonthClickedOnSubscriptionWindow)
+        .OnEntryFrom(Trigger.UserClickedPayPalOneYearButtonOnTwoPricesWindow, OnPayPalOneYearClickedOnTwoPricesWindowFromDownloadFasterBanner)
         .PermitReentry(Trigger.UserClickedCardOneYearButtonOnTwoPricesWindow)
-        .OnEntryFrom(Trigger.UserClickedCardOneYearButtonOnTwoPricesWindow, OnCardOneMonthClickedOnSubscriptionWindow)
+        .OnEntryFrom(Trigger.UserClickedCardOneYearButtonOnTwoPricesWindow, OnCardOneYearClickedOnTwoPricesWindowFromDownloadFasterBanner)
         .PermitReentry(Trigger.UserClickedPayPalUnlimitedButtonOnTwoPricesWindow)
-        .OnEntryFrom(Trigger.UserClickedPayPalUnlimitedButtonOnTwoPricesWindow, OnPaypalSixMonthsClickedOnSubscriptionWindow)
+        .OnEntryFrom(Trigger.UserClickedPayPalUnlimitedButtonOnTwoPricesWindow, OnPayPalUnlimitedClickedOnTwoPricesWindowFromDownloadFasterBanner)
         .PermitReentry(Trigger.UserClickedCardUnlimitedButtonOnTwoPricesWindow)
-        .OnEntryFrom(Trigger.UserClickedCardUnlimitedButtonOnTwoPricesWindow, OnCardSixMonthsClickedOnSubscriptionWindow)
+        .OnEntryFrom(Trigger.UserClickedCardUnlimitedButtonOnTwoPricesWindow, OnCardUnlimitedClickedOnTwoPricesWindowFromDownloadFasterBanner)
         .Permit(Trigger.UserClickedCloseOnTwoPricesWindow, State.Initial);
 
     }
