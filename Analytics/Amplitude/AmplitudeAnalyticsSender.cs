@@ -29,7 +29,7 @@ namespace Analytics.Amplitude
         {
             switch (@event)
             {
-                case FvcOpenedEvent open:
+                case FvcOpenedEvent _:
                     SendAmplitudeEvent(new AmplitudeEvent("open_fvc", _commonAmplitudeEventParameters));
                     break;
 
@@ -51,7 +51,7 @@ namespace Analytics.Amplitude
                 new KeyValuePair<string, string>("event", amplitudeEvent.ToJson())
             });
             
-            _httpClient.PostAsync(UrlAmplitudeApi, formUrlEncodedContent).ContinueWith(rm => {}, TaskContinuationOptions.OnlyOnFaulted);
+            _httpClient.PostAsync(UrlAmplitudeApi, formUrlEncodedContent).ContinueWith(task => {}, TaskContinuationOptions.OnlyOnFaulted);
         }
     }
 }

@@ -33,20 +33,20 @@ namespace Analytics.AnalyticsProperties
         /// exceptions whose inner exception is HttpRequestException or OperationCanceledException
         /// are caught; bad JSON or a missing "UserBehaviour" key still throws.
         /// </summary>
-        public AnalyticsProperties GetAnalyticsProperties(AnalyticsProperties defaulValueProperties)
+        public AnalyticsProperties GetAnalyticsProperties(AnalyticsProperties defaultValueProperties)
         {
             var settingsString = "";
-            var result = defaulValueProperties;
+            var result = defaultValueProperties;
             try
             {
                 // Blocks on .Result, so an HTTP failure or a time-out arrives wrapped in an
                 // AggregateException; that is why the filter checks InnerException.
                 settingsString = _client.GetStringAsync(new Uri(_appSettingsUrl)).Result;
-                var descrialize = JObject.Parse(settingsString);
+                var parsedSettings = JObject.Parse(settingsString);
                 // A JSON null under "UserBehaviour" deserializes to null, and the defaults are
                 // used.
                 result = JsonConvert.DeserializeObject<AnalyticsProperties>(
-                    descrialize["UserBehaviour"].ToString()) ?? defaulValueProperties;
+                    parsedSettings["UserBehaviour"].ToString()) ?? defaultValueProperties;
             }
             catch (Exception e) when (e.InnerException is HttpRequestException || e.InnerException is OperationCanceledException)
             { }

@@ -39,7 +39,7 @@ namespace Analytics.Google
         private const string Tier2PriceEuro = "A/B_Test_Tier_2_price_euro";
         private const string ReactivateKey = "ReactivationKey";
         private const string ParsingErrors = "ParsingErrors";
-        private const string DecelarationExperiment = "A/B_Test_Deceleration_Paid_vs_Free";
+        private const string DecelerationExperiment = "A/B_Test_Deceleration_Paid_vs_Free";
         private const string Download = "Download";
         private const string Deceleration = "Deceleration";
         private const string PremiumPack = "Premium Pack";
@@ -101,8 +101,8 @@ namespace Analytics.Google
             // the derived events will be reported under the base mapping.
             switch (@event)
             {
-                case FeedbackSentEvent feedbackSentEventEvent:
-                    SendGoogleAnalyticsEvent(GoldPackSalesPipeline, NPS, "send_feedback", feedbackSentEventEvent.Rate.ToString());
+                case FeedbackSentEvent feedbackSentEvent:
+                    SendGoogleAnalyticsEvent(GoldPackSalesPipeline, NPS, "send_feedback", feedbackSentEvent.Rate.ToString());
                     break;
                 case FeedbackBannerClosedEvent _:
                     SendGoogleAnalyticsEvent(GoldPackSalesPipeline, NPS, "close_banner");
@@ -125,8 +125,8 @@ namespace Analytics.Google
                 case ToolbarActivateKeyButtonClickedEvent _:
                     SendGoogleAnalyticsEvent(GoldPackSalesPipeline, CommonActivationWindow, "show_window");
                     break;
-                case ExperimentWatermarkOnAppStartEvent experimentWatermarkV2OnAppStartEvent:
-                    SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, WatermarkExperiment, experimentWatermarkV2OnAppStartEvent.VariantLogo);
+                case ExperimentWatermarkOnAppStartEvent experimentWatermarkOnAppStartEvent:
+                    SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, WatermarkExperiment, experimentWatermarkOnAppStartEvent.VariantLogo);
                     break;
                 case ExperimentWatermarkOnAppFirstStartEvent experimentWatermarkOnAppFirstStartEvent:
                     SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, WatermarkExperiment, experimentWatermarkOnAppFirstStartEvent.CaseName);
@@ -186,8 +186,8 @@ namespace Analytics.Google
                         break;
                     SendGoogleAnalyticsEvent(GoldPackSalesPipeline, SalesPipeline, "show_gold_purchase_form");
                     break;
-                case GoldPackShowPurchaseFromCustomWatermarkEvent customWatermarkSaleEvent:
-                    if (!NeedToSendEvent(customWatermarkSaleEvent))
+                case GoldPackShowPurchaseFromCustomWatermarkEvent goldPackShowPurchaseFromCustomWatermarkEvent:
+                    if (!NeedToSendEvent(goldPackShowPurchaseFromCustomWatermarkEvent))
                         break;
                     SendGoogleAnalyticsEvent(GoldPackSalesPipeline, CustomWatermark, "show_purchase_form");
                     break;
@@ -223,8 +223,8 @@ namespace Analytics.Google
                 case YoutubeParsingFailedEvent failedYouTubeEvent:
                     SendGoogleAnalyticsEvent(FvdPremiumPackTrackingId, ParsingErrors, "parse", failedYouTubeEvent.ErrorUrl);
                     break;
-                case ExperimentDecelerationOnAppFirstStartEvent experimentSpeedOnAppFirstStartEvent:
-                    SendGoogleAnalyticsEvent(FvdExperimentsTrackingId, DecelarationExperiment, experimentSpeedOnAppFirstStartEvent.Variant);
+                case ExperimentDecelerationOnAppFirstStartEvent experimentDecelerationOnAppFirstStartEvent:
+                    SendGoogleAnalyticsEvent(FvdExperimentsTrackingId, DecelerationExperiment, experimentDecelerationOnAppFirstStartEvent.Variant);
                     break;
                 case ExperimentTrialOnAppFirstStartEvent experimentTrialOnAppFirstStartEvent:
                     SendGoogleAnalyticsEvent(FvdExperimentsTrackingId, TrialExperiment, experimentTrialOnAppFirstStartEvent.Variant);
@@ -456,7 +456,6 @@ namespace Analytics.Google
             runningRequestTask.ContinueWith(
                 task =>
                 {
-                    var isFaulted = task.IsFaulted;
                     if (task.Status == TaskStatus.RanToCompletion)
                         task.Result.Dispose();
                     // Each request removes itself once it completes, whether it succeeded, failed
@@ -473,15 +472,15 @@ namespace Analytics.Google
             }
         }
 
-        private void RemoveRunningRequest(Task result)
+        private void RemoveRunningRequest(Task task)
         {
             lock (_locker)
             {
                 // Removing a task that is no longer present does nothing, so a second removal of
                 // the same task leaves the list unchanged.
-                if (_runningRequests.Contains(result))
+                if (_runningRequests.Contains(task))
                 {
-                    _runningRequests.Remove(result);
+                    _runningRequests.Remove(task);
                 }
             }
         }

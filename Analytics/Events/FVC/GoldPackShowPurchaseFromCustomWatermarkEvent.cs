@@ -11,9 +11,9 @@ namespace Analytics.Events.FVC
         {
         }
 
-        public GoldPackShowPurchaseFromCustomWatermarkEvent(Guid wiazarSessionId)
+        public GoldPackShowPurchaseFromCustomWatermarkEvent(Guid wizardSessionId)
         {
-            LastSessionId = wiazarSessionId;
+            LastSessionId = wizardSessionId;
         }
         public Guid LastSessionId { get; }
     }

@@ -94,8 +94,7 @@ namespace Analytics.Google.DSL
             // The label field is left out when no label was set, but an empty label is still sent.
             if (builder._label != null)
                 formUrlEncodedContentParameters.Add(new KeyValuePair<string, string>("el", builder._label));
-            var formUrlEncodedContent = new FormUrlEncodedContent(formUrlEncodedContentParameters);
-            return formUrlEncodedContent;
+            return new FormUrlEncodedContent(formUrlEncodedContentParameters);
         }
     }
 }
