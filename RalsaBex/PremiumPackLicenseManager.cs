@@ -61,8 +61,8 @@ namespace RalsaBex
 
         protected override bool IsLicenseInvalid()
         {
-            KeyValidationResult kr = LicenseChecker.CheckKey(Key, true);
-            IsLicenseKeyValid = kr.IsKeyValid;
+            KeyValidationResult result = LicenseChecker.CheckKey(Key, true);
+            IsLicenseKeyValid = result.IsKeyValid;
 
             // Once the first check has run, EnsureLicenseIsValid stops calling UpdateLicense and
             // returns the cached result.
@@ -73,7 +73,7 @@ namespace RalsaBex
 
             // Returning true reports the licence as invalid after the key has already been
             // replaced.
-            if (kr.IsKeyBlackListed || kr.IsKeyActivatedOnOtherPc)
+            if (result.IsKeyBlackListed || result.IsKeyActivatedOnOtherPc)
             {
                 // Cleared before RemoveLicense so the flag is already off when the options are
                 // written to the registry.
@@ -91,7 +91,7 @@ namespace RalsaBex
         {
             OnLicenseUpdated();
 
-            // Runs before line 95 overwrites the flag, so the message is sent only when the pack
+            // Runs before the flag is overwritten below, so the message is sent only when the pack
             // was on and the key has just turned invalid.
             if (_options.PremiumPackActivated && !IsLicenseKeyValid)
             {

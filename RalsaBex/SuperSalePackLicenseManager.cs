@@ -7,8 +7,8 @@ namespace RalsaBex
         private readonly IOptions _options;
         private bool _isInitialized;
 
-        public SuperSalePackLicenseManager(IOptions options, ILicenseChecker separetedLicenseChecker)
-            : base(separetedLicenseChecker)
+        public SuperSalePackLicenseManager(IOptions options, ILicenseChecker separatedLicenseChecker)
+            : base(separatedLicenseChecker)
         {
             _options = options;
         }
