@@ -90,8 +90,8 @@ namespace Monetization.Payments
             // GUID from the base class.
             if (!string.IsNullOrEmpty(_userGuid))
             {
-                var base64UserGuid = ObjectToBase64EncodedJsonSerializator.Serialize(new { GUID = AnalyticSessionGuid.ToString() });
-                stringBuilder.Append(string.Format("&referrer={0}", base64UserGuid));
+                var base64SessionGuid = ObjectToBase64EncodedJsonSerializator.Serialize(new { GUID = AnalyticSessionGuid.ToString() });
+                stringBuilder.Append(string.Format("&referrer={0}", base64SessionGuid));
             }
 
             // No currency parameter is sent for USD or any code other than "EUR".

@@ -1,5 +1,3 @@
-using Monetization.Payments;
-
 namespace Monetization.Payments
 {
     /// <summary>

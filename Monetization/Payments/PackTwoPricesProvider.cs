@@ -18,8 +18,8 @@ namespace Monetization.Payments
 
         private const string UnlimitedPriceKey = "Unlimited";
         private const string OneYearPriceKey = "OneYear";
-        private const string Discount = "Discount";
-        private const string DiscountPrice = "DiscountPrice";
+        private const string DiscountKey = "Discount";
+        private const string DiscountPriceKey = "DiscountPrice";
 
         public PackTwoPricesProvider(string pricesJson, string country, string packName, double defaultOneYearPrice, double defaultUnlimitedPrice)
         {
@@ -43,13 +43,13 @@ namespace Monetization.Payments
         public double GetDiscountPrice()
         {
             // Fixed defaults apply when no discount price or discount is configured.
-            return GetValue(DiscountPrice, 10.99);
+            return GetValue(DiscountPriceKey, 10.99);
         }
 
         public int GetDiscount()
         {
             // A fractional discount in JSON is truncated toward zero by the cast.
-            return (int)GetValue(Discount, 45);
+            return (int)GetValue(DiscountKey, 45);
         }
 
         /// <summary>
